@@ -1,0 +1,231 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using QuadeNo;
+using System.IO;
+using Microsoft.Web.WebView2.Core;
+using System.Web;
+using Microsoft.Web.WebView2.WinForms;
+
+namespace QuadeNo
+{
+    /// <summary>
+    /// メッセージの表示ウインドウ
+    /// </summary>
+    public partial class USFormMsgDispEx : Form
+    {
+        USDataResponseUpdateRequest.USServiceData usServiceData = null;
+        int nMaxMoveTimes = 0;
+        bool bFormShown = false;
+        bool bLoadComplated = false;
+
+        /// <summary>
+        /// メッセージの表示ウインドウ
+        /// </summary>
+        public USFormMsgDispEx()
+        {
+            InitializeComponent();
+            this.Text = USDataConst.strMessageDispTitle;
+
+        }
+        /// <summary>
+        /// メッセージデータ項目
+        /// </summary>
+        public USDataResponseUpdateRequest.USServiceData ServiceData
+        {
+            get { return usServiceData; }
+            set { usServiceData = value; }
+        }
+        /// <summary>
+        ///  デフォルトの表示用テンプレートを獲得する
+        /// </summary>
+        /// <returns></returns>
+        private string GetDefaultTemplate()
+        {
+            return Properties.Resources.IDS_DEFAULT_MSG_SHOW_TEMPLATE;
+        }
+
+        /// <summary>
+        /// 指定の表示用テンプレートを獲得する
+        /// </summary>
+        /// <param name="strUrl"></param>
+        /// <returns></returns>
+        private string GetSpecifiedTemplate(string strUrl)
+        {
+            string strContent = "";
+
+            strContent = USCommDownload.GetTextData(strUrl, "");
+
+            return strContent;
+        }
+
+        /// <summary>
+        /// 表示用のページを作成
+        /// </summary>
+        /// <param name="strPageTemplate"></param>
+        /// <returns></returns>
+        private string CreateDisplayPage(string strPageTemplate)
+        {
+            string strPageContent = strPageTemplate;
+
+            USHtmlTemplateMng htmlTmp = new USHtmlTemplateMng();
+            htmlTmp.Template = strPageTemplate;
+
+            // $$$<<xxx>>$$$ 型の登録画像データを登録
+            htmlTmp.ReplaceAllTemplatePics();
+
+            // $$$<<levelimg>>$$$をレベルイメージファイル名に置き換える
+            htmlTmp.ReplaceKeyword("$$$levelimg$$$", htmlTmp.GetLevelPicPathFile(usServiceData.Level));
+
+            // $$$<<leveltext>>$$$をレベルテキストに置き換える
+            htmlTmp.ReplaceKeyword("$$$leveltext$$$", USHtmlTemplateMng.GetMsgLevelText(usServiceData.Level));
+
+            // $$$<<title>>$$$をタイトルに置き換える
+            htmlTmp.ReplaceKeyword("$$$title$$$", usServiceData.Title);
+
+            // $$$<<description>>$$$を説明文に置き換える
+            htmlTmp.ReplaceKeyword("$$$description$$$", usServiceData.description.DescriptionText);
+
+            strPageContent = htmlTmp.Template;
+            return strPageContent;
+        }
+
+        /// <summary>
+        /// WebView2コントロールの初期化
+        /// </summary>
+        private async System.Threading.Tasks.Task InitializeAsync()
+        {
+            // キャッシュフォルダのパスを指定
+            string cacheFolderPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "QuadeNoCache");
+
+            // CoreWebView2Environmentを作成し、キャッシュフォルダのパスを指定
+            var environment = await CoreWebView2Environment.CreateAsync(null, cacheFolderPath);
+
+            await webView21.EnsureCoreWebView2Async(environment);
+        }
+        /// <summary>
+        /// ページを表示する
+        /// </summary>
+        /// <param name="strPageContent"></param>
+        private void DisplayPage(string strPageContent)
+        {
+            if (webView21 == null || webView21.CoreWebView2 == null)
+            {
+                return;
+            }
+            webView21.NavigateToString(strPageContent);
+        }
+
+        private void LoadAndDisplayPage()
+        {
+            // ページのテンプレートを獲得する
+            string strPageTemplate = "";
+            if (!string.IsNullOrEmpty(usServiceData.htmlpage.Url))
+            {
+                // 指定があった場合、指定のフォーマットを獲得する
+                // 原因不明の不正ファイルのために、falseを返すことがあるので場合分けする
+                strPageTemplate = GetSpecifiedTemplate(usServiceData.htmlpage.Url);
+            }
+            if (string.IsNullOrEmpty(strPageTemplate))
+            {
+                strPageTemplate = GetDefaultTemplate();
+            }
+            // 表示用のページを作成する
+            string strPage = CreateDisplayPage(strPageTemplate);
+
+            // ブラウザに表示する
+            DisplayPage(strPage);
+
+        }
+        //-------------------------------------------------------------------
+        // Win32 event process
+        private void OnTimer(object sender, EventArgs e)
+        {
+            timerClose.Enabled = false;
+            DialogResult = DialogResult.Cancel;
+            Close();
+        }
+        private async void USFormMsgDisp_Load(object sender, EventArgs e)
+        {
+            Location = new Point(-10000, -10000);
+            OnResize(null, EventArgs.Empty);
+
+            await InitializeAsync();
+
+            LoadAndDisplayPage();
+        }
+        private void OnFormShown(Object sender, EventArgs e)
+        {
+            bFormShown = true;
+            if (bFormShown && bLoadComplated)
+            {
+                timerMove.Enabled = true;
+            }
+
+            this.BringToFront();
+            TopMost = true;
+        }
+
+        private void webView21_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
+        {
+            bLoadComplated = true;
+            if (bFormShown && bLoadComplated)
+            {
+                timerMove.Enabled = true;
+            }
+
+            try
+            {
+                this.Text = webView21.CoreWebView2.DocumentTitle;
+            }
+            catch
+            {
+
+            }
+        }
+
+        private void OnTimerMove(object sender, EventArgs e)
+        {
+            Point ptWorkArea = new Point(Screen.PrimaryScreen.WorkingArea.Width - this.Width, Screen.PrimaryScreen.WorkingArea.Height);
+            this.PointToScreen(ptWorkArea);
+            nMaxMoveTimes += 3;
+            if (nMaxMoveTimes > this.Height)
+                nMaxMoveTimes = this.Height;
+            Location = new Point(ptWorkArea.X, ptWorkArea.Y - nMaxMoveTimes);
+            if (nMaxMoveTimes >= this.Height)
+            {
+                timerMove.Enabled = false;
+                timerClose.Interval = 60 * 1000;
+                timerClose.Enabled = true;
+            }
+        }
+
+        private void OnResize(object sender, EventArgs e)
+        {
+            if (btnUnshown != null)
+            {
+                int bottom = this.ClientRectangle.Height;
+
+                btnUnshown.Left = this.ClientRectangle.Left + (this.ClientRectangle.Width - btnUnshown.Width) / 2;
+                btnUnshown.Top = bottom - (btnUnshown.Height + 5);
+
+                bottom = btnUnshown.Top - this.ClientRectangle.Top - 5;
+                if (webView21 != null)
+                {
+                    webView21.Top = this.ClientRectangle.Top;
+                    webView21.Left = this.ClientRectangle.Left;
+                    webView21.Width = this.ClientRectangle.Width;
+                    webView21.Height = bottom - webView21.Top;
+                }
+            }
+        }
+
+        private void btnUnshown_Click(object sender, EventArgs e)
+        {
+            timerMove.Enabled = false;
+            timerClose.Enabled = false;
+            DialogResult = DialogResult.Yes;
+            Close();
+        }
+    }
+}
