@@ -21,6 +21,12 @@ namespace QuadeNo
 		private const int DISP_MODE_MIN		= DISP_MODE_DISP;
 		private const int DISP_MODE_MAX		= DISP_MODE_NOT_DISP;
 
+		public enum USMessageModeIdCheck
+		{
+			USMESSAGE_MODE_ONCE		= DISP_MODE_DISP,
+			USMESSAGE_MODE_NO_DISP	= DISP_MODE_NOT_DISP,
+		}
+
 		// DispTime
 		// 設計書上記載オプションはありません
 
@@ -91,5 +97,96 @@ namespace QuadeNo
 		//----------------
 		private int nDispMode;						// DispMode
 		private USDataCommonTime dtDispTime = new USDataCommonTime();	// DispTime
+	}
+
+	/// <summary>
+	/// アップデート確認設定データ
+	///  </summary>
+	public class USDataSettingUpdate
+	{
+		public USDataSettingUpdate()
+		{
+			nActionMode = (int)USActionModeIdCheck.USACTION_MODE_IND_CHECK;
+			nCheckDay = (int)USDayIdCheck.USDAY_EVERYDAY;
+			dtCheckTime.Hour = 10;
+			dtCheckTime.Minute = 0;	// 固定値とする
+		}
+
+		// ActionMode
+		public enum USActionModeIdCheck
+		{
+			USACTION_MODE_IND_CHECK		= 3,
+			USACTION_MODE_IND_INSTALL	= 4,
+		}
+
+		// CheckDay
+		public enum USDayIdCheck
+		{
+			USDAY_EVERYDAY	= 0,
+			USDAY_MONDAY	= 1,
+			USDAY_TUESDAY	= 2,
+			USDAY_WEDNESDAY	= 3,
+			USDAY_THURSDAY	= 4,
+			USDAY_FRIDAY	= 5,
+			USDAY_SATURDAY	= 6,
+			USDAY_SUNDAY	= 7,
+		}
+
+		public static bool operator == (USDataSettingUpdate l, USDataSettingUpdate r)
+		{
+			if (System.Object.ReferenceEquals(l, r)) return true;
+			if ((object)l == null || (object)r == null) return false;
+			return l.Equals(r);
+		}
+
+		public static bool operator != (USDataSettingUpdate l, USDataSettingUpdate r)
+		{
+			return !(l == r);
+		}
+
+		public override bool Equals(object obj)
+		{
+			USDataSettingUpdate other = obj as USDataSettingUpdate;
+			if ((object)other == null) return false;
+			return ActionMode == other.ActionMode && CheckDay == other.CheckDay && CheckTime == other.CheckTime;
+		}
+
+		public override int GetHashCode()
+		{
+			return CheckTime.GetHashCode() * 10 + CheckDay + ActionMode * 100000;
+		}
+
+		public USDataSettingUpdate Clone()
+		{
+			USDataSettingUpdate clone = new USDataSettingUpdate();
+			clone.ActionMode = this.ActionMode;
+			clone.CheckDay = this.CheckDay;
+			clone.CheckTime.Hour = this.CheckTime.Hour;
+			clone.CheckTime.Minute = this.CheckTime.Minute;
+			return clone;
+		}
+
+		public int ActionMode
+		{
+			set { nActionMode = value; if (nActionMode != (int)USActionModeIdCheck.USACTION_MODE_IND_INSTALL) { nActionMode = (int)USActionModeIdCheck.USACTION_MODE_IND_CHECK; } }
+			get { return nActionMode; }
+		}
+		public int CheckDay
+		{
+			set { nCheckDay = value; if (nCheckDay < (int)USDayIdCheck.USDAY_EVERYDAY || nCheckDay > (int)USDayIdCheck.USDAY_SUNDAY) { nCheckDay = (int)USDayIdCheck.USDAY_EVERYDAY; } }
+			get { return nCheckDay; }
+		}
+		public USDataCommonTime CheckTime
+		{
+			set { dtCheckTime = value; }
+			get { return dtCheckTime; }
+		}
+
+		//----------------
+		//  変数
+		//----------------
+		private int nActionMode;						// ActionMode
+		private int nCheckDay;							// CheckDay
+		private USDataCommonTime dtCheckTime = new USDataCommonTime();	// CheckTime
 	}
 }

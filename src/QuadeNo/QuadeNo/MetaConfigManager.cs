@@ -463,7 +463,7 @@ namespace QuadeNo
             retval = string.Empty;
             try
             {
-                using (hklm = RegistryKey.FromHandle(hklm.Handle, view))
+                using (hklm = RegistryKey.OpenBaseKey(hklm == Registry.LocalMachine ? RegistryHive.LocalMachine : RegistryHive.CurrentUser, view))
                 {
                     using (RegistryKey software = hklm.OpenSubKey("Software\\Zallevel\\UpdateService"))
                     {
@@ -494,7 +494,7 @@ namespace QuadeNo
             retval = 0;
             try
             {
-                using (hklm = RegistryKey.FromHandle(hklm.Handle, view))
+                using (hklm = RegistryKey.OpenBaseKey(hklm == Registry.LocalMachine ? RegistryHive.LocalMachine : RegistryHive.CurrentUser, view))
                 {
                     using (RegistryKey software = hklm.OpenSubKey("Software\\Zallevel\\UpdateService"))
                     {
@@ -532,7 +532,7 @@ namespace QuadeNo
             string[] subkeyNames = new string[0];
             try
             {
-                using(hklm = RegistryKey.FromHandle(hklm.Handle, view))
+                using(hklm = RegistryKey.OpenBaseKey(hklm == Registry.LocalMachine ? RegistryHive.LocalMachine : RegistryHive.CurrentUser, view))
                 {
                     using (RegistryKey software = hklm.OpenSubKey("Software\\Zallevel\\UpdateService"))
                         {
@@ -562,7 +562,7 @@ namespace QuadeNo
             try
             {
                 bool retval = false;
-                using (hklm = RegistryKey.FromHandle(hklm.Handle, view))
+                using (hklm = RegistryKey.OpenBaseKey(hklm == Registry.LocalMachine ? RegistryHive.LocalMachine : RegistryHive.CurrentUser, view))
                 {
                     using (RegistryKey software = hklm.OpenSubKey("Software\\Zallevel\\UpdateService"))
                     {
@@ -640,7 +640,7 @@ namespace QuadeNo
 
             try
             {
-                using (hklm = RegistryKey.FromHandle(hklm.Handle, view))
+                using (hklm = RegistryKey.OpenBaseKey(hklm == Registry.LocalMachine ? RegistryHive.LocalMachine : RegistryHive.CurrentUser, view))
                 {
                     using (var software = string.IsNullOrEmpty(strRegSubKey) ? hklm : hklm.OpenSubKey(strRegSubKey))
                     {
@@ -713,7 +713,7 @@ namespace QuadeNo
 
             try
             {
-                using (hklm = RegistryKey.FromHandle(hklm.Handle, view))
+                using (hklm = RegistryKey.OpenBaseKey(hklm == Registry.LocalMachine ? RegistryHive.LocalMachine : RegistryHive.CurrentUser, view))
                 {
                     using (var software = string.IsNullOrEmpty(strRegSubKey) ? hklm : hklm.OpenSubKey(strRegSubKey))
                     {
@@ -795,7 +795,7 @@ namespace QuadeNo
                 }
                 else
                 {
-                    using (var software = RegistryKey.FromHandle(hklm.Handle, view))
+                    using (var software = RegistryKey.OpenBaseKey(hklm == Registry.LocalMachine ? RegistryHive.LocalMachine : RegistryHive.CurrentUser, view))
                     {
                         var aimDir = software.OpenSubKey(strRegSubKey);
                         if (aimDir != null)
@@ -821,7 +821,7 @@ namespace QuadeNo
                 }
 
                 //test whether the key exists
-                using (var software = RegistryKey.FromHandle(hklm.Handle, view))
+                using (var software = RegistryKey.OpenBaseKey(hklm == Registry.LocalMachine ? RegistryHive.LocalMachine : RegistryHive.CurrentUser, view))
                 {
                     var aimDir = hklm.OpenSubKey(strRegSubKey + "\\" + strName);
                     if (aimDir != null)

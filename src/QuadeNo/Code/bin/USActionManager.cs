@@ -6,6 +6,12 @@ namespace QuadeNo
 {
     class USActionManager
     {
+        public enum ResultCode
+        {
+            Normal = USDataConst.nReturnVal_ExitNormal,
+            RegularStartupNg = USDataConst.nReturnVal_RunAlreadyErr,
+        }
+
         protected static USFormMain usFormMain = null;
 
         public static USDataSettingUpdate   usDataSettingUpdate = new USDataSettingUpdate();
