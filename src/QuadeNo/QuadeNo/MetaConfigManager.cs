@@ -475,6 +475,7 @@ namespace QuadeNo
                             if (aimDir == null) return false;
                         }
                         string s = aimDir.GetValue(strItemName)?.ToString();
+                        if (aimDir != software) aimDir.Close();
                         if (string.IsNullOrEmpty(s)) return false;
                         retval = bEncrypted && s.Length> 0 ? USBaseEncDec.MD5Decrypt(s) : s;
 
