@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net;
 using System.Xml.Linq;
 using Xunit;
@@ -34,6 +35,20 @@ namespace QuadeNo.Tests
             Assert.Equal(1, USActionManager.usDataSettingMessage.DispMode);
             Assert.True(USActionManager.OtherProcessExistCheck());
             Assert.Equal(-2, (int)USActionManager.ResultCode.RegularStartupNg);
+        }
+
+        [Fact]
+        public void LogIsWrittenIntoTheFolderGivenEvenANewOne()
+        {
+            string strDir = TestRegistry.Reset() + "log/";
+
+            USBaseLog.Init(strDir);
+            USBaseLog.TraceTip("Update End : {0}", "Error occurred");
+            USBaseLog.Close();
+
+            string[] files = Directory.GetFiles(strDir, "Log_*.log");
+            Assert.Single(files);
+            Assert.Contains("Update End : Error occurred", File.ReadAllText(files[0]));
         }
 
         [Fact]

@@ -13,11 +13,15 @@ namespace QuadeNo.Tests
     {
         public const string BaseKey = @"Software\Zallevel\UpdateService";
 
-        /// Removes the program's HKCU key and points TEMP at a new folder.
+        /// Removes the program's HKCU key and points TEMP at an empty folder.
         public static string Reset()
         {
             Registry.CurrentUser.DeleteSubKeyTree(BaseKey, false);
-            string strTemp = Path.Combine(Path.GetTempPath(), "quadeno-tests-" + Guid.NewGuid().ToString("N")) + "/";
+            string strTemp = Path.Combine(Path.GetTempPath(), "quadeno-tests") + "/";
+            if (Directory.Exists(strTemp))
+            {
+                Directory.Delete(strTemp, true);
+            }
             Directory.CreateDirectory(strTemp);
             Environment.SetEnvironmentVariable("TEMP", strTemp);
             return strTemp;

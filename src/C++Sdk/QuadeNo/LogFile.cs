@@ -91,6 +91,7 @@ namespace QuadeNo
                 try
                 {
                     dirInfo.Create();
+                    dirInfo.Refresh();
                 }
                 catch (Exception)
                 {
