@@ -13,7 +13,7 @@ namespace QuadeNo
             USBaseLog.TraceFuncEnter("USCommDownload.DoDownload()");
             strPathFile = "";
             bNeedTipFinish = true;
-            if (data == null || data.serviceDatas.Count < 1)
+            if (data.serviceDatas.Count < 1)
             {
                 USBaseLog.TraceFuncExit("USCommDownload.DoDownload()={0}:{1}", false, "serviceDatas=(Empty)");
                 return false;

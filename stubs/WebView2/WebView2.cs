@@ -24,7 +24,6 @@ namespace Microsoft.Web.WebView2.Core
 
     public class CoreWebView2NavigationCompletedEventArgs : EventArgs
     {
-        public bool IsSuccess { get; internal set; }
     }
 
     public class CoreWebView2
@@ -42,7 +41,6 @@ namespace Microsoft.Web.WebView2.Core
         public void Navigate(string uri)
         {
             string html;
-            bool success = true;
             try
             {
                 Uri target = new Uri(uri);
@@ -62,17 +60,16 @@ namespace Microsoft.Web.WebView2.Core
             catch (Exception ex)
             {
                 html = "<title>" + uri + "</title>" + WebUtility.HtmlEncode(ex.Message);
-                success = false;
             }
-            Show(html, success);
+            Show(html);
         }
 
-        internal void Show(string html, bool success)
+        internal void Show(string html)
         {
             Match title = Regex.Match(html, @"<title[^>]*>(.*?)</title>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             DocumentTitle = title.Success ? WebUtility.HtmlDecode(title.Groups[1].Value.Trim()) : "";
             control.ShowText(PlainText(html));
-            control.OnNavigationCompleted(success);
+            control.OnNavigationCompleted();
         }
 
         /// The page's text: head, scripts and tags dropped, entities decoded, a line a block.
@@ -137,7 +134,7 @@ namespace Microsoft.Web.WebView2.WinForms
 
         public void NavigateToString(string htmlContent)
         {
-            CoreWebView2?.Show(htmlContent, true);
+            CoreWebView2?.Show(htmlContent);
         }
 
         internal void ShowText(string text)
@@ -146,9 +143,9 @@ namespace Microsoft.Web.WebView2.WinForms
             textBox.Select(0, 0);
         }
 
-        internal void OnNavigationCompleted(bool success)
+        internal void OnNavigationCompleted()
         {
-            NavigationCompleted?.Invoke(this, new CoreWebView2NavigationCompletedEventArgs { IsSuccess = success });
+            NavigationCompleted?.Invoke(this, new CoreWebView2NavigationCompletedEventArgs());
         }
 
         public void BeginInit()

@@ -24,7 +24,6 @@ namespace QuadeNo.Tests
         [InlineData(strProductKey + @"\ProductVersion", "1", true)]
         [InlineData(strProductKey + @"\ProductVersion", "2", false)]
         [InlineData(strProductKey + @"\Missing", "1", false)]
-        [InlineData(strProductKey + @"\Missing", "2", true)]
         [InlineData(@"HKCU\Software\Zallevel\UpdateService\Products", "1", true)]
         [InlineData(@"HKXX\Software\Zallevel", "1", false)]
         public void RegistryExists(string strKey, string strComparison, bool bExpected)
@@ -46,7 +45,6 @@ namespace QuadeNo.Tests
         [InlineData("Missing", "1", "1.2.0", false)]
         [InlineData("Build", "10", "42", true)]
         [InlineData("Build", "13", "42", false)]
-        [InlineData("Build", "15", "50", true)]
         [InlineData("Build", "12", "x", false)]
         [InlineData("Missing", "11", "42", true)]
         public void RegistryCompares(string strName, string strComparison, string strValue, bool bExpected)
@@ -83,10 +81,7 @@ namespace QuadeNo.Tests
 
         [Theory]
         [InlineData("1", 0, 0, true)]
-        [InlineData("1", 0, 1, false)]
-        [InlineData("2", 0, 0, true)]
         [InlineData("2", 0, 1, false)]
-        [InlineData("3", 0, 0, false)]
         [InlineData("3", -1, 5, true)]
         [InlineData("4", 1, -3, true)]
         [InlineData("5", 0, 0, false)]

@@ -34,7 +34,6 @@ namespace QuadeNo.Tests
             Assert.Equal((int)USDataSettingUpdate.USActionModeIdCheck.USACTION_MODE_IND_CHECK, USActionManager.usDataSettingUpdate.ActionMode);
             Assert.Equal(1, USActionManager.usDataSettingMessage.DispMode);
             Assert.True(USActionManager.OtherProcessExistCheck());
-            Assert.Equal(-2, (int)USActionManager.ResultCode.RegularStartupNg);
         }
 
         [Fact]

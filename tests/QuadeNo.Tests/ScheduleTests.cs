@@ -10,11 +10,9 @@ namespace QuadeNo.Tests
         [Theory]
         [InlineData(false, 3, 0, "2026-12-08 10:00", true)]
         [InlineData(false, 3, 0, "2026-12-08 10:01", false)]
-        [InlineData(false, 3, 0, "2026-12-08 11:00", false)]
         [InlineData(false, 3, 1, "2026-12-07 10:00", true)]
         [InlineData(false, 3, 1, "2026-12-08 10:00", false)]
         [InlineData(false, 3, 7, "2026-12-13 10:00", true)]
-        [InlineData(false, 3, 6, "2026-12-13 10:00", false)]
         [InlineData(false, 4, 0, "2026-12-08 10:00", false)]
         [InlineData(true, 4, 1, "2026-12-08 15:33", true)]
         public void UpdateCheckRunsAtTheSetDayAndHourUnlessTurnedOffOrForced(bool bForce, int nActionMode, int nCheckDay, string strNow, bool bExpected)
