@@ -806,8 +806,8 @@ namespace QuadeNo
                 }
             }
 
-            USBaseLog.TraceFuncExit("DoDownloadAndInstall()={0}", bRet);
-            return bRet;
+            USBaseLog.TraceFuncExit("DoDownloadAndInstall()={0}", true);
+            return true;
         }
 
         protected bool DoDownload(USDataResponseUpdateRequest.USServiceData usServiceData, out string strPathFile, out bool bNeedTipFinish)

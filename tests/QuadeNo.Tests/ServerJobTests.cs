@@ -1,3 +1,6 @@
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace QuadeNo.Tests
@@ -26,6 +29,44 @@ namespace QuadeNo.Tests
             Assert.True(UpdateServer.Check(eType, out bResult, out nProcessedCnt));
             Assert.True(bResult);
             Assert.Equal(0, nProcessedCnt);
+        }
+
+        [Fact]
+        public void DeclinedInstallEndsTheUpdateCheckWithoutError()
+        {
+            TestRegistry.AddProduct("SampleProduct", "1.0.0");
+            // already downloaded: no "download finished" balloon
+            System.IO.File.WriteAllText(USBaseTempFolderMng.GetDownloadPath("sampleproduct", "1.0.0", true) + "SampleInstaller.exe", "");
+            Thread answers = new Thread(() =>
+            {
+                Answer<USFormDownloadConfirm>(DialogResult.Yes);
+                Answer<USFormInstallConfirm>(DialogResult.No);
+            }) { IsBackground = true };
+            answers.Start();
+
+            bool bResult;
+            int nProcessedCnt;
+            using (USFormMain formMain = new USFormMain())
+            {
+                Assert.True(UpdateServer.Check(USCommPerform.PerformType.UpdateCheck, out bResult, out nProcessedCnt, formMain));
+            }
+            answers.Join();
+            Assert.True(bResult);
+            Assert.Equal(1, nProcessedCnt);
+        }
+
+        static void Answer<T>(DialogResult result) where T : Form
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                T form = Application.OpenForms.Cast<Form>().ToArray().OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form != null)
+                {
+                    form.Invoke((MethodInvoker)(() => form.DialogResult = result));
+                    return;
+                }
+                Thread.Sleep(100);
+            }
         }
 
         [Fact]

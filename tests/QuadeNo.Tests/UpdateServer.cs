@@ -49,11 +49,11 @@ namespace QuadeNo.Tests
         }
 
         /// Runs a check as the worker thread does; false when it has not ended within a minute (a window opened).
-        internal static bool Check(USCommPerform.PerformType eType, out bool bResult, out int nProcessedCnt)
+        internal static bool Check(USCommPerform.PerformType eType, out bool bResult, out int nProcessedCnt, USFormMain formMain = null)
         {
             bool bRet = false;
             int nCount = 0;
-            Thread thread = new Thread(() => bRet = new USCommPerform(null, null).DoUpdate(eType, false, out nCount)) { IsBackground = true };
+            Thread thread = new Thread(() => bRet = new USCommPerform(null, formMain).DoUpdate(eType, false, out nCount)) { IsBackground = true };
             thread.Start();
             bool bEnded = thread.Join(60000);
             bResult = bRet;
