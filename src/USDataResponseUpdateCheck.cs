@@ -437,44 +437,44 @@ namespace QuadeNo
 						        {
 						            try
 						            {
-						                return (Convert.ToDouble(strRegData) >= Convert.ToDouble(RegValue));
+						                return (Version.Parse(strRegData) >= Version.Parse(RegValue));
 						            }
 						            catch (Exception)
 						            {
-						                try { return (Version.Parse(strRegData) >= Version.Parse(RegValue)); } catch { return false; }
+						                try { return (Convert.ToDouble(strRegData) >= Convert.ToDouble(RegValue)); } catch { return false; }
 						            }
 						        }
 						        else if (string.Equals(Comparison, COMP_SZ_LARGE))
 						        {
 						            try
 						            {
-						                return (Convert.ToDouble(strRegData) > Convert.ToDouble(RegValue));
+						                return (Version.Parse(strRegData) > Version.Parse(RegValue));
 						            }
 						            catch (Exception)
 						            {
-						                try { return (Version.Parse(strRegData) > Version.Parse(RegValue)); } catch { return false; }
+						                try { return (Convert.ToDouble(strRegData) > Convert.ToDouble(RegValue)); } catch { return false; }
 						            }
 						        }
 						        else if (string.Equals(Comparison, COMP_SZ_SMALL_EQUAL))
 						        {
 						            try
 						            {
-						                return (Convert.ToDouble(strRegData) <= Convert.ToDouble(RegValue));
+						                return (Version.Parse(strRegData) <= Version.Parse(RegValue));
 						            }
 						            catch
 						            {
-						                try { return (Version.Parse(strRegData) <= Version.Parse(RegValue)); } catch { return false; }
+						                try { return (Convert.ToDouble(strRegData) <= Convert.ToDouble(RegValue)); } catch { return false; }
 						            }
 						        }
 						        else if (string.Equals(Comparison, COMP_SZ_SMALL))
 						        {
 						            try
 						            {
-						                return (Convert.ToDouble(strRegData) < Convert.ToDouble(RegValue));
+						                return (Version.Parse(strRegData) < Version.Parse(RegValue));
 						            }
 						            catch
 						            {
-						                try { return (Version.Parse(strRegData) < Version.Parse(RegValue)); } catch { return false; }
+						                try { return (Convert.ToDouble(strRegData) < Convert.ToDouble(RegValue)); } catch { return false; }
 						            }
 						        }
 						        else

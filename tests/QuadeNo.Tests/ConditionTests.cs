@@ -17,6 +17,7 @@ namespace QuadeNo.Tests
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(TestRegistry.BaseKey + @"\Products\SampleProduct"))
             {
                 key.SetValue("Build", 42, RegistryValueKind.DWord);
+                key.SetValue("Release", "1.10");
             }
         }
 
@@ -41,6 +42,7 @@ namespace QuadeNo.Tests
         [InlineData("ProductVersion", "2", "1.2.0", false)]
         [InlineData("ProductVersion", "6", "1.10.0", true)]
         [InlineData("ProductVersion", "3", "1.10.0", false)]
+        [InlineData("Release", "4", "1.9", true)]
         [InlineData("Missing", "2", "1.2.0", true)]
         [InlineData("Missing", "1", "1.2.0", false)]
         [InlineData("Build", "10", "42", true)]
