@@ -87,6 +87,18 @@ namespace QuadeNo.Tests
         }
 
         [Fact]
+        public void PageTextGivenBeforeTheWindowLoadsIsShown()
+        {
+            using (USFormWebView2 formWeb = new USFormWebView2())
+            {
+                formWeb.DocumentText = "<title>Sample Product 2.0.0</title><p>Fixes the start.</p>";
+                formWeb.Show();
+                System.Windows.Forms.Application.DoEvents();
+                Assert.Equal("Sample Product 2.0.0", formWeb.Text);
+            }
+        }
+
+        [Fact]
         public void CheckRequestNamesTheRegisteredProducts()
         {
             TestRegistry.Reset();

@@ -14,6 +14,7 @@ namespace QuadeNo
         private Microsoft.Web.WebView2.WinForms.WebView2 webView21;
 
         private string strUrl = "";
+        private string strDocumentText = "";
 
         private System.ComponentModel.IContainer components = null;
 
@@ -33,6 +34,7 @@ namespace QuadeNo
         {
             set
             {
+                strDocumentText = value;
                 if( null != webView21 && null != webView21.CoreWebView2 )
                 {
                     webView21.NavigateToString(value);
@@ -102,6 +104,10 @@ namespace QuadeNo
                 {
                     webView21.CoreWebView2.Navigate(strUrl);
                 }
+            }
+            else if (!string.IsNullOrEmpty(strDocumentText) && null != webView21.CoreWebView2)
+            {
+                webView21.NavigateToString(strDocumentText);
             }
         }
 
