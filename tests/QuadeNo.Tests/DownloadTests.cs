@@ -74,6 +74,18 @@ namespace QuadeNo.Tests
         }
 
         [Fact]
+        public void DeleteAllFilesRemovesTheFilesThePatternMatches()
+        {
+            File.WriteAllText(strSource + "Description.html", "");
+            File.WriteAllText(strSource + "InstallMethod.html", "");
+            File.WriteAllText(strSource + "setup.exe", "");
+
+            USBaseTempFolderMng.DeleteAllFiles(strSource, "*.html");
+
+            Assert.Equal(new[] { strSource + "setup.exe" }, Directory.GetFiles(strSource));
+        }
+
+        [Fact]
         public void TextIsReadAsUtf8AndSavedWhenAskedTo()
         {
             File.WriteAllText(strSource + "page.html", "<p>Grüße</p>", new UTF8Encoding(false));

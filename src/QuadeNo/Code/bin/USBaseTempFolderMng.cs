@@ -75,7 +75,10 @@ namespace QuadeNo
             // del all files
             try
             {
-                File.Delete(sSrcDir + strPattern);
+                foreach (string strFile in Directory.GetFiles(sSrcDir, strPattern))
+                {
+                    File.Delete(strFile);
+                }
             }
             catch (Exception)
             {
