@@ -329,16 +329,16 @@ namespace QuadeNo
             }
             else
             {
-                if (usDataSettingUpdate.ActionMode != 4)
+                if (usDataSettingUpdate.ActionMode != (int)USDataSettingUpdate.USActionModeIdCheck.USACTION_MODE_IND_INSTALL)
                 {
-                    if ((usDataSettingUpdate.CheckDay == 0) ||
+                    if ((usDataSettingUpdate.CheckDay == (int)USDataSettingUpdate.USDayIdCheck.USDAY_EVERYDAY) ||
                         (usDataSettingUpdate.CheckDay == (int)DayOfWeek.Monday && dt.DayOfWeek == DayOfWeek.Monday) ||
                         (usDataSettingUpdate.CheckDay == (int)DayOfWeek.Tuesday && dt.DayOfWeek == DayOfWeek.Tuesday) ||
                         (usDataSettingUpdate.CheckDay == (int)DayOfWeek.Wednesday && dt.DayOfWeek == DayOfWeek.Wednesday) ||
                         (usDataSettingUpdate.CheckDay == (int)DayOfWeek.Thursday && dt.DayOfWeek == DayOfWeek.Thursday) ||
                         (usDataSettingUpdate.CheckDay == (int)DayOfWeek.Friday && dt.DayOfWeek == DayOfWeek.Friday) ||
                         (usDataSettingUpdate.CheckDay == (int)DayOfWeek.Saturday && dt.DayOfWeek == DayOfWeek.Saturday) ||
-                        (usDataSettingUpdate.CheckDay == 7 && dt.DayOfWeek == DayOfWeek.Sunday))
+                        (usDataSettingUpdate.CheckDay == (int)USDataSettingUpdate.USDayIdCheck.USDAY_SUNDAY && dt.DayOfWeek == DayOfWeek.Sunday))
                     {
                         if (dt.Hour == usDataSettingUpdate.CheckTime.Hour && dt.Minute == usDataSettingUpdate.CheckTime.Minute)
                         {
@@ -359,7 +359,7 @@ namespace QuadeNo
             }
             else
             {
-                if (usDataSettingMessage.DispMode != 2)
+                if (usDataSettingMessage.DispMode != USDataSettingMessage.DISP_MODE_NOT_DISP)
                 {
                     if (dt.Hour == usDataSettingMessage.DispTime.Hour && dt.Minute == usDataSettingMessage.DispTime.Minute)
                     {

@@ -17,8 +17,8 @@ namespace QuadeNo {
 			byte[] databyte = System.Text.Encoding.UTF8.GetBytes(netcard);
 
 			netcard = Convert.ToBase64String(databyte);
-			if(netcard.Length>240){
-                USBaseLog.TraceTip("CreateUserId() > %d", 240);
+			if(netcard.Length>USDataConst.nMaxBytesLen_UserId){
+                USBaseLog.TraceTip("CreateUserId() > %d", USDataConst.nMaxBytesLen_UserId);
 			}
 			return netcard;
 		}

@@ -12,13 +12,13 @@ namespace QuadeNo
 
 		public static bool GetSettingInfo(USDataSettingMessage msgInfo, USDataSettingUpdate updateInfo)
         {
-            msgInfo.DispMode = (int)GetRegDwordData(USDataConst.hkeyUserRoot, "", "MessageMode", false, 1);
+            msgInfo.DispMode = (int)GetRegDwordData(USDataConst.hkeyUserRoot, "", "MessageMode", false, USDataSettingMessage.DISP_MODE_DISP);
             uint dispTime = GetRegDwordData(USDataConst.hkeyUserRoot, "", "MessageTime", false, GetDefaultCheckTime());
             msgInfo.DispTime.Hour = (int)(dispTime / 100);
             msgInfo.DispTime.Minute = (int)(dispTime % 100);
 
-            updateInfo.ActionMode = (int)GetRegDwordData(USDataConst.hkeyUserRoot, "", "UpdateMode", false, 3);
-            updateInfo.CheckDay = (int)GetRegDwordData(USDataConst.hkeyUserRoot, "", "UpdateDate", false, 0);
+            updateInfo.ActionMode = (int)GetRegDwordData(USDataConst.hkeyUserRoot, "", "UpdateMode", false, (uint)USDataSettingUpdate.USActionModeIdCheck.USACTION_MODE_IND_CHECK);
+            updateInfo.CheckDay = (int)GetRegDwordData(USDataConst.hkeyUserRoot, "", "UpdateDate", false, (uint)USDataSettingUpdate.USDayIdCheck.USDAY_EVERYDAY);
             uint updateTime = GetRegDwordData(USDataConst.hkeyUserRoot, "", "UpdateTime", false, GetDefaultCheckTime());
             updateInfo.CheckTime.Hour = (int)(updateTime / 100);
             updateInfo.CheckTime.Minute = (int)(updateTime % 100);
@@ -30,7 +30,7 @@ namespace QuadeNo
         {
             if (!IsExist(USDataConst.hkeyUserRoot, "", "MessageMode"))
             {
-                uint dispMode = 1;
+                uint dispMode = USDataSettingMessage.DISP_MODE_DISP;
                 SetRegDwordData(USDataConst.hkeyUserRoot, "", "MessageMode", dispMode, false);
             }
 
@@ -42,13 +42,13 @@ namespace QuadeNo
 
             if (!IsExist(USDataConst.hkeyUserRoot, "", "UpdateMode"))
             {
-                uint updateMode = 3;
+                uint updateMode = (uint)USDataSettingUpdate.USActionModeIdCheck.USACTION_MODE_IND_CHECK;
                 SetRegDwordData(USDataConst.hkeyUserRoot, "", "UpdateMode", updateMode, false);
             }
 
             if (!IsExist(USDataConst.hkeyUserRoot, "", "UpdateDate"))
             {
-                uint updateDate = 0;
+                uint updateDate = (uint)USDataSettingUpdate.USDayIdCheck.USDAY_EVERYDAY;
                 SetRegDwordData(USDataConst.hkeyUserRoot, "", "UpdateDate", updateDate, false);
             }
 

@@ -365,10 +365,10 @@ namespace QuadeNo
             switch (eType)
             {
                 case PerformType.UpdateCheck:
-                    usDataSendCheck.request.Service = 1;
+                    usDataSendCheck.request.Service = USDataSendUpdateCheck.USRequest.SERVICE_KIND_UPDATE_DATA_CHECK;
                     break;
                 case PerformType.MessageCheck:
-                    usDataSendCheck.request.Service = 2;
+                    usDataSendCheck.request.Service = USDataSendUpdateCheck.USRequest.SERVICE_KIND_MSG_SEND_CHECK;
                     break;
                 default:
                     break;
@@ -487,8 +487,8 @@ namespace QuadeNo
             for (int i = 0; i < usDataResponseCheck.serviceDatas.Count; i++)
             {
                 USDataResponseUpdateCheck.USServiceData serviceData = usDataResponseCheck.serviceDatas[i] as USDataResponseUpdateCheck.USServiceData;
-                if (serviceData.Status == 2 ||
-                    (serviceData.Status == 3 && (!bTest)))
+                if (serviceData.Status == USDataResponseUpdateCheck.USServiceData.STATUS_DISABLE ||
+                    (serviceData.Status == USDataResponseUpdateCheck.USServiceData.STATUS_TEST && (!bTest)))
                 {
                     continue;
                 }
@@ -621,13 +621,13 @@ namespace QuadeNo
             USBaseLog.TraceFuncEnter("MakeSendRequest(ServiceData={0})", usServiceData.DataId);
 
             usDataSendRequest = new USDataSendUpdateRequest();
-            if (usDataResponseCheck.response.Service == 1)
+            if (usDataResponseCheck.response.Service == USDataResponseUpdateCheck.USResponse.SERVICE_KIND_UPDATE_DATA_CHECK)
             {
-                usDataSendRequest.request.Service = 3;
+                usDataSendRequest.request.Service = USDataSendUpdateRequest.USRequest.SERVICE_KIND_UPDATE_DATA_REQUEST;
             }
             else
             {
-                usDataSendRequest.request.Service = 4;
+                usDataSendRequest.request.Service = USDataSendUpdateRequest.USRequest.SERVICE_KIND_MSG_SEND_REQUEST;
             }
             usDataSendRequest.machine.Id = this.usDataSendCheck.machine.Id;
             usDataSendRequest.serviceData.DataId = usServiceData.DataId;
@@ -903,7 +903,7 @@ namespace QuadeNo
             USBaseLog.TraceFuncEnter("MakeSendDownloadRequest(ServiceData={0})", usServiceData.DataId);
 
             usDataSendDownload = new USDataSendDownload();
-            usDataSendDownload.request.Service = 5;
+            usDataSendDownload.request.Service = USDataSendDownload.USRequest.SERVICE_KIND_DOWNLOAD_URL_GET;
             usDataSendDownload.machine.Id = this.usDataSendCheck.machine.Id;
             usDataSendDownload.serviceData.DataId = usServiceData.DataId;
             usDataSendDownload.serviceData.product.Id = usServiceData.product.Id;

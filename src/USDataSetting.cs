@@ -11,8 +11,8 @@ namespace QuadeNo
 		public USDataSettingMessage()
 		{
 			nDispMode = USDataSettingMessage.DISP_MODE_DISP;
-			dtDispTime.Hour = 10;
-			dtDispTime.Minute = 0;	// 固定値とする
+			dtDispTime.Hour = USDataCommonTime.DEFAULT_HOUR;
+			dtDispTime.Minute = USDataCommonTime.DEFAULT_MINUTE;	// 固定値とする
 		}
 
 		// DispMode
@@ -108,8 +108,8 @@ namespace QuadeNo
 		{
 			nActionMode = (int)USActionModeIdCheck.USACTION_MODE_IND_CHECK;
 			nCheckDay = (int)USDayIdCheck.USDAY_EVERYDAY;
-			dtCheckTime.Hour = 10;
-			dtCheckTime.Minute = 0;	// 固定値とする
+			dtCheckTime.Hour = USDataCommonTime.DEFAULT_HOUR;
+			dtCheckTime.Minute = USDataCommonTime.DEFAULT_MINUTE;	// 固定値とする
 		}
 
 		// ActionMode

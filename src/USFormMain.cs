@@ -156,9 +156,9 @@ namespace QuadeNo
             bool bNotifyIconVisible = notifyIcon.Visible;
             notifyIcon.Visible = true;
 
-            notifyIcon.ShowBalloonTip(10 * 1000, USDataConst.strDownloadFinishTitle, strProductInfo, ToolTipIcon.Info);
+            notifyIcon.ShowBalloonTip(USDataConst.nBalloonTipSeconds * 1000, USDataConst.strDownloadFinishTitle, strProductInfo, ToolTipIcon.Info);
 
-            bool bResult = evtHandleBalloonClose.WaitOne(10 * 1000, false);
+            bool bResult = evtHandleBalloonClose.WaitOne(USDataConst.nBalloonTipSeconds * 1000, false);
             if (bResult == false)
             {
                 notifyIcon.Visible = false;

@@ -170,7 +170,7 @@ namespace QuadeNo
             if (nMaxMoveTimes >= this.Height)
             {
                 timerMove.Enabled = false;
-                timerClose.Interval = 60 * 1000;
+                timerClose.Interval = USDataConst.nMsgBoxTipSeconds * 1000;
                 timerClose.Enabled = true;
             }
         }
