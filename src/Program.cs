@@ -43,7 +43,7 @@ namespace QuadeNo
                 switch (args[nIndex])
                 {
                     case "/log":
-                        strLogFile = args[nIndex + 1].ToString();
+                        strLogFile = args[nIndex + 1];
                         strLogFile.Trim();
                         nIndex++;
                         break;

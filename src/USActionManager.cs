@@ -101,7 +101,7 @@ namespace QuadeNo
             {
                 SendExitMessageToOtherProcesses();
             }
-            bool    bResult = USCommPerform.DoInfoRemove();
+            USCommPerform.DoInfoRemove();
             USBaseRegistryOperator.RemoveAllKeyItems();
             USBaseLog.TraceFuncExit("UninstallCheck()={0}", true);
             return true;
@@ -165,8 +165,8 @@ namespace QuadeNo
             {
                 // wait exit event
                 WaitHandle[]   waitArray = new WaitHandle[2];
-                waitArray[0] = (WaitHandle)evtHandleInternalExit;
-                waitArray[1] = (WaitHandle)evtHandleExit;
+                waitArray[0] = evtHandleInternalExit;
+                waitArray[1] = evtHandleExit;
                 int        nEvent = 0;
                 try
                 {
@@ -398,22 +398,22 @@ namespace QuadeNo
             int nWaitCnt = 0;
             if (evtHandleInternalExit != null)
             {
-                waitArray[nWaitCnt] = (WaitHandle)evtHandleInternalExit;
+                waitArray[nWaitCnt] = evtHandleInternalExit;
                 nWaitCnt++;
             }
             if (evtHandleExit != null)
             {
-                waitArray[nWaitCnt] = (WaitHandle)evtHandleExit;
+                waitArray[nWaitCnt] = evtHandleExit;
                 nWaitCnt++;
             }
             if (eHandle != null)
             {
-                waitArray[nWaitCnt] = (WaitHandle)eHandle;
+                waitArray[nWaitCnt] = eHandle;
                 nWaitCnt++;
             }
             if (evtHandleForceStart != null)
             {
-                waitArray[nWaitCnt] = (WaitHandle)evtHandleForceStart;
+                waitArray[nWaitCnt] = evtHandleForceStart;
                 nWaitCnt++;
             }
 
@@ -680,13 +680,12 @@ namespace QuadeNo
 
         public static bool CanUninstallUpdateService()
         {
-            bool bExist = USBaseRegistryOperator.HaveProducts();
-            return !bExist;
+            return !USBaseRegistryOperator.HaveProducts();
         }
 
         public static bool ClearForUninstall()
         {
-            bool bResult = USCommPerform.DoInfoRemove();
+            USCommPerform.DoInfoRemove();
             USBaseRegistryOperator.RemoveAllKeyItems();
             return true;
         }

@@ -68,10 +68,10 @@ namespace QuadeNo
                 nWaitCnt = 2;
             }
             WaitHandle[] waitArray = new WaitHandle[nWaitCnt];
-            waitArray[0] = (WaitHandle)evtInternalExitInd;
-            waitArray[1] = (WaitHandle)eHandle;
+            waitArray[0] = evtInternalExitInd;
+            waitArray[1] = eHandle;
             if (nWaitCnt > 2) {
-                waitArray[2] = (WaitHandle)evtOutExitInd;
+                waitArray[2] = evtOutExitInd;
             }
             int    dwRet = 0;
             bool    bExit = false;

@@ -742,8 +742,7 @@ namespace QuadeNo
                 {
                     bMyInstall = true;
                 }
-                bool bShowDownloadConfirm = true;
-                bShowDownloadConfirm = ShowDownloadConfirmTip(serviceData);
+                bool bShowDownloadConfirm = ShowDownloadConfirmTip(serviceData);
                 if (IsReceivedExitInd())
                 {
                     USBaseLog.TraceFuncExit("DoDownloadAndInstall()={0}:{1}", false, "IsReceivedExitInd()=True");

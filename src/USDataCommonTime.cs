@@ -35,7 +35,7 @@ namespace QuadeNo
             if (obj == null) return false;
             else {
                 USDataCommonTime t = obj as USDataCommonTime;
-                if (t != (USDataCommonTime)null) return (Hour == t.Hour && Minute == t.Minute);
+                if (t != null) return (Hour == t.Hour && Minute == t.Minute);
                 else return false;
             }
         }

@@ -48,11 +48,7 @@ namespace QuadeNo
         /// <returns></returns>
         private string GetSpecifiedTemplate(string strUrl)
         {
-            string strContent = "";
-
-            strContent = USCommDownload.GetTextData(strUrl, "");
-
-            return strContent;
+            return USCommDownload.GetTextData(strUrl, "");
         }
 
         /// <summary>
@@ -62,8 +58,6 @@ namespace QuadeNo
         /// <returns></returns>
         private string CreateDisplayPage(string strPageTemplate)
         {
-            string strPageContent = strPageTemplate;
-
             USHtmlTemplateMng htmlTmp = new USHtmlTemplateMng();
             htmlTmp.Template = strPageTemplate;
 
@@ -82,8 +76,7 @@ namespace QuadeNo
             // $$$<<description>>$$$を説明文に置き換える
             htmlTmp.ReplaceKeyword("$$$description$$$", usServiceData.description.DescriptionText);
 
-            strPageContent = htmlTmp.Template;
-            return strPageContent;
+            return htmlTmp.Template;
         }
 
         /// <summary>

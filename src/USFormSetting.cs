@@ -85,7 +85,7 @@ namespace QuadeNo
 			comboBox_UpdateDate.Items.Clear();
 			for ( int i=0; i<strDateList.Length; i++ )
 			{
-				int nIndex = comboBox_UpdateDate.Items.Add( strDateList[i] );
+				comboBox_UpdateDate.Items.Add( strDateList[i] );
 			}
 
 			for ( int i=0; i<intDateIdList.Length; i++ )
@@ -101,7 +101,7 @@ namespace QuadeNo
 			for ( int i=0; i<=23; i++ )
 			{
 				string strTime = string.Format( "{0:00}:{1:00} {2}", i, 0, i < 12 ? "AM" : "PM" );
-				int nIndex = comboBox_UpdateTime.Items.Add( strTime );
+				comboBox_UpdateTime.Items.Add( strTime );
 			}
 
 			comboBox_UpdateTime.SelectedIndex = settingUpdate.CheckTime.Hour;
@@ -125,7 +125,7 @@ namespace QuadeNo
 			for ( int i=0; i<=23; i++ )
 			{
 				string strTime = string.Format( "{0:00}:{1:00} {2}", i, 0, i < 12 ? "AM" : "PM" );
-				int nIndex = comboBox_MsgTime.Items.Add( strTime );
+				comboBox_MsgTime.Items.Add( strTime );
 			}
 			comboBox_MsgTime.SelectedIndex = settingMsg.DispTime.Hour;
         }
