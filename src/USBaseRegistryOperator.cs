@@ -123,25 +123,25 @@ namespace QuadeNo
                 {
 
 
-                    USDataSendUpdateCheck.USProduct elment = new USDataSendUpdateCheck.USProduct();
-					elment.Id = items[i];
+                    USDataSendUpdateCheck.USProduct product = new USDataSendUpdateCheck.USProduct();
+					product.Id = items[i];
 
-                    if (string.IsNullOrEmpty(elment.Id))
+                    if (string.IsNullOrEmpty(product.Id))
                     {
 						continue;
 					}
-					elment.Version = GetRegStringData(hKey, c_subKey_products+"\\"+items[i], "ProductVersion", false);
-					if(string.IsNullOrEmpty(elment.Version)){
+					product.Version = GetRegStringData(hKey, c_subKey_products+"\\"+items[i], "ProductVersion", false);
+					if(string.IsNullOrEmpty(product.Version)){
 						continue;
 					}
-					elment.License = "";
-					if(string.IsNullOrEmpty(elment.License))
-						elment.License = "";
-					elment.InstallPath = GetRegStringData(hKey, c_subKey_products+"\\"+items[i], "InstallDir", false);
-					if(string.IsNullOrEmpty(elment.InstallPath))
-						elment.InstallPath = "";
+					product.License = "";
+					if(string.IsNullOrEmpty(product.License))
+						product.License = "";
+					product.InstallPath = GetRegStringData(hKey, c_subKey_products+"\\"+items[i], "InstallDir", false);
+					if(string.IsNullOrEmpty(product.InstallPath))
+						product.InstallPath = "";
 
-					dataRequest.products.Add(elment);
+					dataRequest.products.Add(product);
 				}
 			}
 
@@ -611,8 +611,8 @@ namespace QuadeNo
             }
 
             RegistryKey hklm = null;
-            int num = strKey.IndexOf('\\');
-            string key = strKey.Substring(0, num);
+            int nSepIndex = strKey.IndexOf('\\');
+            string key = strKey.Substring(0, nSepIndex);
             key = key.Trim();
             key = key.ToUpper();
             if (string.Compare("HKLM", key) == 0)
@@ -628,9 +628,7 @@ namespace QuadeNo
                 return false;
             }
 
-            string subKey = strKey.Substring(num + 1);
-            string strRegSubKey = subKey;
-            string name = strName;
+            string strRegSubKey = strKey.Substring(nSepIndex + 1);
             if (strRegSubKey.Length > 0)
             {
                 if (string.Equals(strRegSubKey.Substring(strRegSubKey.Length - 1), "\\"))
@@ -652,9 +650,9 @@ namespace QuadeNo
 
                         try
                         {
-                            if (software.GetValueKind(name) == RegistryValueKind.DWord)
+                            if (software.GetValueKind(strName) == RegistryValueKind.DWord)
                             {
-                                dwResult = Convert.ToUInt32(software.GetValue(name).ToString());
+                                dwResult = Convert.ToUInt32(software.GetValue(strName).ToString());
                                 return true;
                             }
                         }
@@ -684,8 +682,8 @@ namespace QuadeNo
             RegistryKey hklm = null;
             strResult = "";
 
-            int num = strKey.IndexOf('\\');
-            string key = strKey.Substring(0, num);
+            int nSepIndex = strKey.IndexOf('\\');
+            string key = strKey.Substring(0, nSepIndex);
             key = key.Trim();
             key = key.ToUpper();
             if (string.Compare("HKLM", key) == 0)
@@ -701,9 +699,7 @@ namespace QuadeNo
                 return false;
             }
 
-            string subKey = strKey.Substring(num + 1);
-            string strRegSubKey = subKey;
-            string name = strName;
+            string strRegSubKey = strKey.Substring(nSepIndex + 1);
             if (strRegSubKey.Length > 0)
             {
                 if (string.Equals(strRegSubKey.Substring(strRegSubKey.Length - 1), "\\"))
@@ -725,9 +721,9 @@ namespace QuadeNo
 
                         try
                         {
-                            if (software.GetValueKind(name) == RegistryValueKind.String)
+                            if (software.GetValueKind(strName) == RegistryValueKind.String)
                             {
-                                strResult = software.GetValue(name).ToString();
+                                strResult = software.GetValue(strName).ToString();
                                 return true;
                             }
                         }
@@ -761,8 +757,8 @@ namespace QuadeNo
 
             try
             {
-                int num = strKey.IndexOf('\\');
-                string key = strKey.Substring(0, num);
+                int nSepIndex = strKey.IndexOf('\\');
+                string key = strKey.Substring(0, nSepIndex);
                 key = key.Trim();
                 key = key.ToUpper();
                 if (string.Compare("HKLM", key) == 0)
@@ -778,14 +774,14 @@ namespace QuadeNo
                     return false;
                 }
 
-                string subKey = strKey.Substring(num + 1, strKey.Length - num - 1);
+                string subKey = strKey.Substring(nSepIndex + 1, strKey.Length - nSepIndex - 1);
                 string strRegSubKey = "";
                 string strName = subKey;
-                num = subKey.LastIndexOf('\\');
-                if (num >= 0)
+                nSepIndex = subKey.LastIndexOf('\\');
+                if (nSepIndex >= 0)
                 {
-                    strName = subKey.Substring(num + 1, subKey.Length - num - 1);
-                    strRegSubKey = subKey.Substring(0, num);
+                    strName = subKey.Substring(nSepIndex + 1, subKey.Length - nSepIndex - 1);
+                    strRegSubKey = subKey.Substring(0, nSepIndex);
                 }
 
                 //test whether the item exists

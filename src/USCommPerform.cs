@@ -823,14 +823,14 @@ namespace QuadeNo
                 return false;
             }
 
-            USAnimateIcons showDowning = new USAnimateIcons();
-            showDowning.Start("threadDownloading", QuadeNo.Properties.Resources.IDS_DOWNLOADING, evtHandleExitInd, usFormMain.NotifyIconObj, USDataConst.AnimateDownloadIcons);
+            USAnimateIcons downloadingIcons = new USAnimateIcons();
+            downloadingIcons.Start("threadDownloading", QuadeNo.Properties.Resources.IDS_DOWNLOADING, evtHandleExitInd, usFormMain.NotifyIconObj, USDataConst.AnimateDownloadIcons);
 
             bRet = USCommDownload.DoDownload(usDataReponseDownload, out strPathFile, out bNeedTipFinish);
 
-            showDowning.IndExit();
-            showDowning.WaitExit();
-            showDowning.Destroy();
+            downloadingIcons.IndExit();
+            downloadingIcons.WaitExit();
+            downloadingIcons.Destroy();
             USBaseLog.TraceFuncExit("DoDownload(usServiceData.ServiceData={0})={1}", usServiceData.DataId, bRet);
             return bRet;
         }
@@ -984,10 +984,10 @@ namespace QuadeNo
         {
             USBaseLog.TraceFuncEnter("ShowDownloadConfirmTip(ServiceData={0})", data.DataId);
 
-            USFormDownloadConfirm flgTip = new USFormDownloadConfirm();
-            flgTip.ServiceData = data;
-            bool bRet = DialogResult.Yes == flgTip.ShowDialog();
-            flgTip.Dispose();
+            USFormDownloadConfirm dlgTip = new USFormDownloadConfirm();
+            dlgTip.ServiceData = data;
+            bool bRet = DialogResult.Yes == dlgTip.ShowDialog();
+            dlgTip.Dispose();
 
             USBaseLog.TraceFuncExit("ShowDownloadConfirmTip(ServiceData={0})={1}", data.DataId, bRet);
             return bRet;
@@ -1007,10 +1007,10 @@ namespace QuadeNo
         {
             USBaseLog.TraceFuncEnter("ShowInstallConfirmTip(ServiceData={0}, strPathFile={1})", usServiceData.DataId, strPathFile);
 
-            USFormInstallConfirm flgTip = new USFormInstallConfirm();
-            flgTip.ServiceData = usServiceData;
-            flgTip.InstallFilePathName = strPathFile;
-            bool bRet = DialogResult.Yes == flgTip.ShowDialog();
+            USFormInstallConfirm dlgTip = new USFormInstallConfirm();
+            dlgTip.ServiceData = usServiceData;
+            dlgTip.InstallFilePathName = strPathFile;
+            bool bRet = DialogResult.Yes == dlgTip.ShowDialog();
 
             USBaseLog.TraceFuncExit("ShowInstallConfirmTip(ServiceData={0}, strPathFile={1})={2}", usServiceData.DataId, strPathFile, bRet);
             return bRet;

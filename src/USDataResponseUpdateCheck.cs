@@ -500,15 +500,15 @@ namespace QuadeNo
 						}
 						else
 						{
-						    uint strRegDwordData = 0;
+						    uint dwRegData = 0;
 						    int nRegDwordData = 0;
-						    if (USBaseRegistryOperator.GetRegData(RegKey, RegName, ref strRegDwordData))
+						    if (USBaseRegistryOperator.GetRegData(RegKey, RegName, ref dwRegData))
 						    {
-						        nRegDwordData = (int)strRegDwordData;
-						        int o = 0;
+						        nRegDwordData = (int)dwRegData;
+						        int nRegValue = 0;
 						        try
 						        {
-						            o = Convert.ToInt32(RegValue);
+						            nRegValue = Convert.ToInt32(RegValue);
 						        }
 						        catch (Exception ex)
 						        {
@@ -523,13 +523,13 @@ namespace QuadeNo
 						            case COMP_DWORD_NOT_EQUAL:
 						                return !string.Equals( Convert.ToString(nRegDwordData), RegValue );
 						            case COMP_DWORD_LARGE_EQUAL:
-						                return nRegDwordData >= o;
+						                return nRegDwordData >= nRegValue;
 						            case COMP_DWORD_LARGE:
-						                return nRegDwordData > o;
+						                return nRegDwordData > nRegValue;
 						            case COMP_DWORD_SMALL_EQUAL:
-						                return nRegDwordData <= o;
+						                return nRegDwordData <= nRegValue;
 						            case COMP_DWORD_SMALL:
-						                return nRegDwordData < o;
+						                return nRegDwordData < nRegValue;
 						            default:
 						                return false;
 						        }
