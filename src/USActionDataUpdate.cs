@@ -68,7 +68,7 @@ namespace QuadeNo
             Thread.Sleep(2); // to make sure another thread run.
         }
 
-        public bool IsStartted()
+        public bool IsStarted()
         {
             bool    bResult = thread != null;
             if (thread != null)

@@ -83,9 +83,9 @@ namespace QuadeNo
         {
             USBaseLog.TraceFuncEnter("UninstallCheck()");
 
-            if (IsUnstallProcessExist())
+            if (IsUninstallProcessExist())
             {
-                USBaseLog.TraceFuncExit("UninstallCheck()={0}:{1}", false, "IsUnstallProcessExist()=True");
+                USBaseLog.TraceFuncExit("UninstallCheck()={0}:{1}", false, "IsUninstallProcessExist()=True");
                 return false;
             }
 
@@ -111,9 +111,9 @@ namespace QuadeNo
         {
             USBaseLog.TraceFuncEnter("OtherProcessExistCheck()");
 
-            if (IsUnstallProcessExist())
+            if (IsUninstallProcessExist())
             {
-                USBaseLog.TraceFuncExit("OtherProcessExistCheck()={0}:{1}", true, "IsUnstallProcessExist()=True");
+                USBaseLog.TraceFuncExit("OtherProcessExistCheck()={0}:{1}", true, "IsUninstallProcessExist()=True");
                 return true;
             }
 
@@ -219,23 +219,23 @@ namespace QuadeNo
             USBaseLog.TraceFuncExit("StartMessageCheck()");
         }
 
-        public static bool IsDataUpdateStartted()
+        public static bool IsDataUpdateStarted()
         {
-            USBaseLog.TraceFuncEnter("IsDataUpdateStartted()");
+            USBaseLog.TraceFuncEnter("IsDataUpdateStarted()");
 
-            bool bResult = usActionDataUpdate.IsStartted();
+            bool bResult = usActionDataUpdate.IsStarted();
 
-            USBaseLog.TraceFuncExit("IsDataUpdateStartted()={0}", bResult);
+            USBaseLog.TraceFuncExit("IsDataUpdateStarted()={0}", bResult);
             return bResult;
         }
         
-        public static bool IsMessageCheckStartted()
+        public static bool IsMessageCheckStarted()
         {
-            USBaseLog.TraceFuncEnter("IsMessageCheckStartted()");
+            USBaseLog.TraceFuncEnter("IsMessageCheckStarted()");
 
-            bool bResult = usActionMessageCheck.IsStartted();
+            bool bResult = usActionMessageCheck.IsStarted();
 
-            USBaseLog.TraceFuncExit("IsMessageCheckStartted()={0}", bResult);
+            USBaseLog.TraceFuncExit("IsMessageCheckStarted()={0}", bResult);
             return bResult;
         }
         
@@ -431,7 +431,7 @@ namespace QuadeNo
                 bStarting = USActionManager.IsCanStartDataUpdate(bForceStart, dtNow);
                 if (bStarting == true)
                 {
-                    if (IsDataUpdateStartted() == false)
+                    if (IsDataUpdateStarted() == false)
                     {
                         StartDataUpdate();
                     }
@@ -468,7 +468,7 @@ namespace QuadeNo
                 bStarting = USActionManager.IsCanStartMessageCheck(bForceStart, dtNow);
                 if (bStarting == true)
                 {
-                    if (IsMessageCheckStartted() == false)
+                    if (IsMessageCheckStarted() == false)
                     {
                         StartMessageCheck();
                     }
@@ -621,13 +621,13 @@ namespace QuadeNo
             return bResult;
         }
         
-        protected static bool IsUnstallProcessExist()
+        protected static bool IsUninstallProcessExist()
         {
-            USBaseLog.TraceFuncEnter("IsUnstallProcessExist()");
+            USBaseLog.TraceFuncEnter("IsUninstallProcessExist()");
 
             bool bResult = IsEventExist("QuadeNo_EventProgramUninstall", out evtHandleExit);
 
-            USBaseLog.TraceFuncExit("IsUnstallProcessExist()={0}:evtHandleExit={1}", bResult, evtHandleExit);
+            USBaseLog.TraceFuncExit("IsUninstallProcessExist()={0}:evtHandleExit={1}", bResult, evtHandleExit);
             return bResult;
         }
         

@@ -781,7 +781,7 @@ namespace QuadeNo
                     continue;
                 }
                 string strVersionOld = USBaseRegistryOperator.GetProductVersion(serviceData.product.Id);
-                bRet = DoIntall(strPathFile, false, bMyInstall);
+                bRet = DoInstall(strPathFile, false, bMyInstall);
                 if (!bRet)
                 {
                     continue;
@@ -1016,9 +1016,9 @@ namespace QuadeNo
             return bRet;
         }
 
-        protected bool DoIntall(string strPathFile, bool bQuietMode, bool bIsMeInstall)
+        protected bool DoInstall(string strPathFile, bool bQuietMode, bool bIsMeInstall)
         {
-            USBaseLog.TraceFuncEnter("DoIntall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})", strPathFile, bQuietMode, bIsMeInstall);
+            USBaseLog.TraceFuncEnter("DoInstall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})", strPathFile, bQuietMode, bIsMeInstall);
 
             Process p = null;
             try
@@ -1028,7 +1028,7 @@ namespace QuadeNo
             }
             catch (System.Exception ex)
             {
-                USBaseLog.TraceFuncException("DoIntall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2}):{3}", strPathFile, bQuietMode, bIsMeInstall, ex.Message);
+                USBaseLog.TraceFuncException("DoInstall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2}):{3}", strPathFile, bQuietMode, bIsMeInstall, ex.Message);
                 p = null;
             }
             if (p != null)
@@ -1040,30 +1040,30 @@ namespace QuadeNo
                         evtHandleExitInd.Set();
                     }
                     USActionManager.SetProcessExitEvent();
-                    USBaseLog.TraceFuncExit("DoIntall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}", strPathFile, bQuietMode, bIsMeInstall, false);
+                    USBaseLog.TraceFuncExit("DoInstall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}", strPathFile, bQuietMode, bIsMeInstall, false);
                     return false;
                 }
 
                 if (IsReceivedExitInd())
                 {
-                    USBaseLog.TraceFuncExit("DoIntall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}:{4}", strPathFile, bQuietMode, bIsMeInstall, false, "IsReceivedExitInd()=True");
+                    USBaseLog.TraceFuncExit("DoInstall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}:{4}", strPathFile, bQuietMode, bIsMeInstall, false, "IsReceivedExitInd()=True");
                     return false;
                 }
                 while (!p.HasExited)
                 {
                     if (IsReceivedExitInd())
                     {
-                        USBaseLog.TraceFuncExit("DoIntall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}:{4}", strPathFile, bQuietMode, bIsMeInstall, false, "IsReceivedExitInd()=True");
+                        USBaseLog.TraceFuncExit("DoInstall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}:{4}", strPathFile, bQuietMode, bIsMeInstall, false, "IsReceivedExitInd()=True");
                         return false;
                     }
                     p.WaitForExit(2000);
                 }
-                USBaseLog.TraceFuncExit("DoIntall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}", strPathFile, bQuietMode, bIsMeInstall, true);
+                USBaseLog.TraceFuncExit("DoInstall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}", strPathFile, bQuietMode, bIsMeInstall, true);
                 return true;
             }
             else
             {
-                USBaseLog.TraceFuncExit("DoIntall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}:{4}", strPathFile, bQuietMode, bIsMeInstall, false, "Thread=null");
+                USBaseLog.TraceFuncExit("DoInstall(strPathFile={0}, bQuietMode={1}, bIsMeInstall={2})={3}:{4}", strPathFile, bQuietMode, bIsMeInstall, false, "Thread=null");
                 return false;
             }
         }

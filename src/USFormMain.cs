@@ -110,7 +110,7 @@ namespace QuadeNo
 
         private void OnMenuItem_Exit(object sender, EventArgs e)
         {
-            if (USActionManager.IsMessageCheckStartted() == false && USActionManager.IsDataUpdateStartted() == false)
+            if (USActionManager.IsMessageCheckStarted() == false && USActionManager.IsDataUpdateStarted() == false)
             {
                 OnReceiveExitEvent();
             }

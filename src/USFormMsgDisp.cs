@@ -13,7 +13,7 @@ namespace QuadeNo
         USDataResponseUpdateRequest.USServiceData usServiceData = null;
         int nMaxMoveTimes = 0;
         bool bFormShown = false;
-        bool bLoadComplated = false;
+        bool bLoadCompleted = false;
 
         /// <summary>
         /// メッセージの表示ウインドウ
@@ -126,7 +126,7 @@ namespace QuadeNo
         private void OnFormShown(Object sender, EventArgs e)
         {
             bFormShown = true;
-            if (bFormShown && bLoadComplated)
+            if (bFormShown && bLoadCompleted)
             {
                 timerMove.Enabled = true;
             }
@@ -136,8 +136,8 @@ namespace QuadeNo
         }
         private void OnDocCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            bLoadComplated = true;
-            if (bFormShown && bLoadComplated)
+            bLoadCompleted = true;
+            if (bFormShown && bLoadCompleted)
             {
                 timerMove.Enabled = true;
             }

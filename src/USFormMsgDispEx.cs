@@ -17,7 +17,7 @@ namespace QuadeNo
         USDataResponseUpdateRequest.USServiceData usServiceData = null;
         int nMaxMoveTimes = 0;
         bool bFormShown = false;
-        bool bLoadComplated = false;
+        bool bLoadCompleted = false;
 
         /// <summary>
         /// メッセージの表示ウインドウ
@@ -150,7 +150,7 @@ namespace QuadeNo
         private void OnFormShown(Object sender, EventArgs e)
         {
             bFormShown = true;
-            if (bFormShown && bLoadComplated)
+            if (bFormShown && bLoadCompleted)
             {
                 timerMove.Enabled = true;
             }
@@ -161,8 +161,8 @@ namespace QuadeNo
 
         private void webView21_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
         {
-            bLoadComplated = true;
-            if (bFormShown && bLoadComplated)
+            bLoadCompleted = true;
+            if (bFormShown && bLoadCompleted)
             {
                 timerMove.Enabled = true;
             }
