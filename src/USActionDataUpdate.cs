@@ -46,7 +46,8 @@ namespace QuadeNo
         {
             get
             {
-                return thread == null ? "" : thread.Name;
+                Thread  threadWork = thread;
+                return threadWork == null ? "" : threadWork.Name;
             }
         }
 
@@ -70,10 +71,11 @@ namespace QuadeNo
 
         public bool IsStarted()
         {
-            bool    bResult = thread != null;
-            if (thread != null)
+            Thread  threadWork = thread;
+            bool    bResult = threadWork != null;
+            if (threadWork != null)
             {
-                bResult = thread.ThreadState != ThreadState.Stopped;
+                bResult = threadWork.ThreadState != ThreadState.Stopped;
             }
             return bResult;
         }
@@ -85,11 +87,12 @@ namespace QuadeNo
         
         public void WaitExit()
         {
-            if (thread != null)
+            Thread  threadWork = thread;
+            if (threadWork != null)
             {
-                if (thread.ThreadState != ThreadState.Stopped)
+                if (threadWork.ThreadState != ThreadState.Stopped)
                 {
-                    thread.Join();
+                    threadWork.Join();
                 }
                 thread = null;
             }

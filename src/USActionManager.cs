@@ -19,6 +19,7 @@ namespace QuadeNo
 
         protected static EventWaitHandle evtHandleExit = null;
         protected static EventWaitHandle evtHandleInternalExit = null;
+        protected static EventWaitHandle evtHandleUninstall = null;
 
         protected static USActionDataUpdate usActionDataUpdate = new USActionDataUpdate();
         protected static USActionDataUpdate usActionMessageCheck = new USActionDataUpdate();
@@ -511,7 +512,8 @@ namespace QuadeNo
 
                 try
                 {
-                    int dwRet = WaitHandle.WaitAny(waitArray, 60000, false);    //check exit event for every 60sec
+                    DateTime dtWait = DateTime.Now;
+                    int dwRet = WaitHandle.WaitAny(waitArray, 61000 - dtWait.Second * 1000 - dtWait.Millisecond, false);    //check exit event until just after the next minute begins
                     if (dwRet >= 0 && dwRet < nWaitCnt)
                     {
                         if (waitArray[dwRet] == evtHandleForceStart)
@@ -644,9 +646,9 @@ namespace QuadeNo
         {
             USBaseLog.TraceFuncEnter("CreateProcessUninstallEvent()");
 
-            evtHandleExit = new EventWaitHandle(false, EventResetMode.ManualReset, "QuadeNo_EventProgramUninstall");
+            evtHandleUninstall = new EventWaitHandle(false, EventResetMode.ManualReset, "QuadeNo_EventProgramUninstall");
 
-            USBaseLog.TraceFuncExit("CreateProcessUninstallEvent():evtHandleExit={0}", evtHandleExit);
+            USBaseLog.TraceFuncExit("CreateProcessUninstallEvent():evtHandleUninstall={0}", evtHandleUninstall);
         }
         
         protected static void SendExitMessageToOtherProcesses()

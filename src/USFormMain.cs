@@ -73,6 +73,8 @@ namespace QuadeNo
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
             OnMenuItem_Exit(null, EventArgs.Empty);
+            e.Cancel = !bHadReceiveExitEvent;
+            base.OnClosing(e);
         }
 
         private void OnFormLoad(object sender, EventArgs e)
