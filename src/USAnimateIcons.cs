@@ -57,6 +57,7 @@ namespace QuadeNo
         public void Destroy()
         {
             WaitExit();
+            evtInternalExitInd?.Close();
             evtInternalExitInd = null;
         }
         
@@ -119,6 +120,7 @@ namespace QuadeNo
             }
             //resume icon
             iconNotifyObj.Icon = iconBackup;
+            eHandle.Close();
         }
     }
 }

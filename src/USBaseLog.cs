@@ -114,6 +114,7 @@ namespace QuadeNo
             strPath += "Log_" + DateTime.Now.ToString("yyyyMMdd-HHmmss") + ".log";
 
 
+            Trace.Close();
             Trace.Listeners.Clear();
             Trace.Listeners.Add(new TextWriterTraceListener(strPath));
             Trace.AutoFlush = true;
@@ -123,6 +124,7 @@ namespace QuadeNo
         public static void Close()
         {
             bLogout = false;
+            Trace.Close();
         }
 
         protected static void Indent()

@@ -339,6 +339,7 @@ namespace QuadeNo
 
         protected static bool SetRegDwordData(RegistryKey software, string strSubKey, string strItemName, uint dwValue, bool bEncrypt)
         {
+            RegistryKey root = software, aimDir = null;
             try
             {
                 string[] subkeys = "Software\\Zallevel\\UpdateService".Split('\\');
@@ -352,14 +353,16 @@ namespace QuadeNo
                         {
                             return false;
                         }
+                        if (software != root) software.Close();
                         software = subKeysoft;
                     }
                     else
                     {
+                        if (software != root) software.Close();
                         software = subKeysoft;
                     }
                 }
-                RegistryKey aimDir = software;
+                aimDir = software;
                 if (strSubKey.Length > 0)
                 {
                     aimDir = software.OpenSubKey(strSubKey, true);
@@ -386,6 +389,11 @@ namespace QuadeNo
                 USBaseLog.TraceError("USBaseRegistryOperator.SetRegDwordData:{0}", e.Message);
                 return false;
             }
+            finally
+            {
+                if (aimDir != null && aimDir != software) aimDir.Close();
+                if (software != root) software.Close();
+            }
         }
 
         protected static bool GetSubKeys(RegistryKey hklm, string strSubKey, out string[] subkeyNames)
@@ -397,6 +405,7 @@ namespace QuadeNo
 
         protected static bool SetRegStringData(RegistryKey software, string strSubKey, string strItemName, string strValue, bool bEncrypt)
         {
+            RegistryKey root = software, aimDir = null;
             try
             {
                 string[] subkeys = "Software\\Zallevel\\UpdateService".Split('\\');
@@ -410,14 +419,16 @@ namespace QuadeNo
                         {
                             return false;
                         }
+                        if (software != root) software.Close();
                         software = subKeysoft;
                     }
                     else
                     {
+                        if (software != root) software.Close();
                         software = subKeysoft;
                     }
                 }
-                RegistryKey aimDir = software;
+                aimDir = software;
                 if (strSubKey.Length > 0)
                 {
                     aimDir = software.OpenSubKey(strSubKey, true);
@@ -440,6 +451,11 @@ namespace QuadeNo
             {
                 USBaseLog.TraceError("USBaseRegistryOperator.SetRegStringData:{0}", e.Message);
                 return false;
+            }
+            finally
+            {
+                if (aimDir != null && aimDir != software) aimDir.Close();
+                if (software != root) software.Close();
             }
         }
 
@@ -545,6 +561,7 @@ namespace QuadeNo
                                 if (aimKey == null) yield break;
                             }
                             subkeyNames = aimKey.GetSubKeyNames();
+                            if (aimKey != software) aimKey.Close();
                         }
                 }
             }
@@ -798,6 +815,7 @@ namespace QuadeNo
                         if (aimDir != null)
                         {
                             items = aimDir.GetValueNames();
+                            aimDir.Close();
                         }
                         else
                         {
@@ -820,9 +838,10 @@ namespace QuadeNo
                 //test whether the key exists
                 using (var software = RegistryKey.OpenBaseKey(hklm == Registry.LocalMachine ? RegistryHive.LocalMachine : RegistryHive.CurrentUser, view))
                 {
-                    var aimDir = hklm.OpenSubKey(strRegSubKey + "\\" + strName);
+                    var aimDir = software.OpenSubKey(strRegSubKey + "\\" + strName);
                     if (aimDir != null)
                     {
+                        aimDir.Close();
                         return true;
                     }
                 }

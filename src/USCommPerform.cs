@@ -1011,6 +1011,7 @@ namespace QuadeNo
             dlgTip.ServiceData = usServiceData;
             dlgTip.InstallFilePathName = strPathFile;
             bool bRet = DialogResult.Yes == dlgTip.ShowDialog();
+            dlgTip.Dispose();
 
             USBaseLog.TraceFuncExit("ShowInstallConfirmTip(ServiceData={0}, strPathFile={1})={2}", usServiceData.DataId, strPathFile, bRet);
             return bRet;

@@ -48,6 +48,7 @@ namespace QuadeNo.Tests
             string[] files = Directory.GetFiles(strDir, "Log_*.log");
             Assert.Single(files);
             Assert.Contains("Update End : Error occurred", File.ReadAllText(files[0]));
+            new FileStream(files[0], FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
 
         [Fact]
