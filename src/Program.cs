@@ -44,7 +44,7 @@ namespace QuadeNo
                 {
                     case "/log":
                         strLogFile = args[nIndex + 1];
-                        strLogFile.Trim();
+                        strLogFile = strLogFile.Trim();
                         nIndex++;
                         break;
 

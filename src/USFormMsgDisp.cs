@@ -154,7 +154,7 @@ namespace QuadeNo
 
         private void OnTimerMove(object sender, EventArgs e)
         {
-            Point ptWorkArea = new Point(Screen.PrimaryScreen.WorkingArea.Width - this.Width, Screen.PrimaryScreen.WorkingArea.Height);
+            Point ptWorkArea = new Point(Screen.PrimaryScreen.WorkingArea.Right - this.Width, Screen.PrimaryScreen.WorkingArea.Bottom);
             this.PointToScreen(ptWorkArea);
             nMaxMoveTimes += 3;
             if (nMaxMoveTimes > this.Height)

@@ -143,7 +143,16 @@ namespace QuadeNo
             Location = new Point(-10000, -10000);
             OnResize(null, EventArgs.Empty);
 
-            await InitializeAsync();
+            try
+            {
+                await InitializeAsync();
+            }
+            catch (Exception ex)
+            {
+                USBaseLog.TraceFuncException("USFormMsgDispEx.InitializeAsync:{0}", ex.Message);
+                DialogResult = DialogResult.Cancel;
+                return;
+            }
 
             LoadAndDisplayPage();
         }
@@ -179,7 +188,7 @@ namespace QuadeNo
 
         private void OnTimerMove(object sender, EventArgs e)
         {
-            Point ptWorkArea = new Point(Screen.PrimaryScreen.WorkingArea.Width - this.Width, Screen.PrimaryScreen.WorkingArea.Height);
+            Point ptWorkArea = new Point(Screen.PrimaryScreen.WorkingArea.Right - this.Width, Screen.PrimaryScreen.WorkingArea.Bottom);
             this.PointToScreen(ptWorkArea);
             nMaxMoveTimes += 3;
             if (nMaxMoveTimes > this.Height)

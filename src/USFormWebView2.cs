@@ -93,7 +93,14 @@ namespace QuadeNo
         /// <param name="e"></param>
         private async void USFormWebView2_Load(object sender, EventArgs e)
         {
-            await InitializeAsync();
+            try
+            {
+                await InitializeAsync();
+            }
+            catch (Exception ex)
+            {
+                USBaseLog.TraceFuncException("USFormWebView2.InitializeAsync:{0}", ex.Message);
+            }
             this.TopMost = true;
 
             this.webView21.Dock = DockStyle.Fill;
